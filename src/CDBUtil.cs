@@ -1,0 +1,25 @@
+using System.Data;
+using MySql.Data.MySqlClient;
+
+namespace POSMySQL.POSControl {
+    public class CDBUtil {
+        // EstablishConnection
+        // Opens a connection with the "POS" connection string of Web.config.
+        public MySqlConnection EstablishConnection() {
+            MySqlConnection objConn = new MySqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["POS"].ConnectionString);
+            objConn.Open();
+            return objConn;
+        }
+
+        // List
+        // Runs the query on the open connection and returns its rows. Duplicate column names of a
+        // join keep the first as it is, and the later ones get a number (ShopID1, ...).
+        public DataTable List(string sqlSelect, MySqlConnection objConn) {
+            DataTable rsReturn = new DataTable();
+            using (MySqlDataAdapter adapter = new MySqlDataAdapter(sqlSelect, objConn)) {
+                adapter.Fill(rsReturn);
+            }
+            return rsReturn;
+        }
+    }
+}

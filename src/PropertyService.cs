@@ -1,0 +1,12 @@
+using System.Data;
+using MySql.Data.MySqlClient;
+
+namespace ClsService {
+    public class PropertyService {
+        // getProperty
+        // The property table, whose first row holds the settings such as MaterialQtyFormat.
+        public DataTable getProperty(POSMySQL.POSControl.CDBUtil objDB, MySqlConnection objConn) {
+            return objDB.List("SELECT * FROM property", objConn);
+        }
+    }
+}
