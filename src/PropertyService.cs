@@ -1,11 +1,10 @@
 using System.Data;
-using MySql.Data.MySqlClient;
 
 namespace ClsService {
     public class PropertyService {
         // getProperty
         // The property table, whose first row holds the settings such as MaterialQtyFormat.
-        public DataTable getProperty(POSMySQL.POSControl.CDBUtil objDB, MySqlConnection objConn) {
+        public DataTable getProperty(POSMySQL.POSControl.CDBUtil objDB, MySql.Data.MySqlClient.MySqlConnection objConn) {
             return objDB.List("SELECT * FROM property", objConn);
         }
     }
