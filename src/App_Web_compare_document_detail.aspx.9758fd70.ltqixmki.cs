@@ -114,6 +114,7 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                     }
                     // Create Compare Document Detail Table
                     createCompareDocumentDetailTable(dtDocument, dtDocumentRef, param_Product);
+                    expotExcel.Visible = true;
                 }
             }
         }
@@ -204,11 +205,18 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
     protected DataTable getDocumentDetailData(DataTable rsDocument, string productId) {
         DataTable rsReturn = new DataTable();
         string sqlSelect = "SELECT * FROM docdetail AS dd LEFT JOIN document AS d ON(dd.DocumentID = d.DocumentID AND dd.ShopID = d.ShopID) LEFT JOIN materials AS m ON(dd.ProductID=m.MaterialID) LEFT JOIN unitlarge AS ul ON(dd.UnitID = ul.UnitLargeID) LEFT JOIN unitratio AS ur ON(ul.UnitLargeID = ur.UnitLargeID AND m.UnitSmallID = ur.UnitSmallID) WHERE 1=1";
-        if ((rsDocument.Rows[0]["DocumentID"].ToString() != "")) {
-            sqlSelect = (sqlSelect + (" AND dd.DocumentID = " + rsDocument.Rows[0]["DocumentID"].ToString()));
+        if ((rsDocument.Rows.Count == 0)) {
+            // No document, such as a transfer that has no receive yet: no lines, with the columns
+            // kept for Select().
+            sqlSelect = (sqlSelect + " AND 1=0");
         }
-        if ((rsDocument.Rows[0]["ShopID"].ToString() != "")) {
-            sqlSelect = (sqlSelect + (" AND dd.ShopID = " + rsDocument.Rows[0]["ShopID"].ToString()));
+        else {
+            if ((rsDocument.Rows[0]["DocumentID"].ToString() != "")) {
+                sqlSelect = (sqlSelect + (" AND dd.DocumentID = " + rsDocument.Rows[0]["DocumentID"].ToString()));
+            }
+            if ((rsDocument.Rows[0]["ShopID"].ToString() != "")) {
+                sqlSelect = (sqlSelect + (" AND dd.ShopID = " + rsDocument.Rows[0]["ShopID"].ToString()));
+            }
         }
         if ((productId != "")) {
             sqlSelect = ((sqlSelect + " AND dd.ProductID IN(") 
@@ -342,19 +350,22 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                         }
                     }
                     // The unit ratio comes from the transfer line when there is one, otherwise
-                    // from the receive line, otherwise it is 1. The same ratio divides both
-                    // quantities, so both are shown in that large unit. For example,
+                    // from the receive line, otherwise it is 1, and an empty or zero ratio counts as 1. The
+                    // same ratio divides both quantities, so both are shown in that large unit. For example,
                     // UnitSmallAmount 24 with UnitSmallRatio 12 shows 2.
                     if ((dtRsDocument.Length != 0)) {
-                        param_UnitRatio = System.Convert.ToDecimal(dtRsDocument[0]["UnitSmallRatio"]);
+                        param_UnitRatio = ((dtRsDocument[0]["UnitSmallRatio"].ToString() == "") ? 0 : System.Convert.ToDecimal(dtRsDocument[0]["UnitSmallRatio"]));
                     }
                     else {
                         if ((dtRsDocumentRef.Length != 0)) {
-                            param_UnitRatio = System.Convert.ToDecimal(dtRsDocumentRef[0]["UnitSmallRatio"]);
+                            param_UnitRatio = ((dtRsDocumentRef[0]["UnitSmallRatio"].ToString() == "") ? 0 : System.Convert.ToDecimal(dtRsDocumentRef[0]["UnitSmallRatio"]));
                         }
                         else {
                             param_UnitRatio = 1;
                         }
+                    }
+                    if ((param_UnitRatio == 0)) {
+                        param_UnitRatio = 1;
                     }
                     if ((dtRsDocument.Length != 0)) {
                         qtyDocument = (System.Convert.ToDecimal(dtRsDocument[0]["UnitSmallAmount"]) / param_UnitRatio);
@@ -462,11 +473,11 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                     if (((dtRsDocument.GetUpperBound(0) >= 0) 
                                 && (dtRsDocumentRef.GetUpperBound(0) >= 0))) {
                         // For types 3 and 46 the opened document is the transfer, and its own
-                        // UnitSmallRatio is used, or 1 when empty.
+                        // UnitSmallRatio is used, or 1 when empty or zero.
                         if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "3") 
                                     || (dtRsDocument[0]["DocumentTypeID"].ToString() == "46"))) {
                             param_UnitRatio = 1;
-                            if ((dtRsDocument[0]["UnitSmallRatio"].ToString() != "")) {
+                            if (((dtRsDocument[0]["UnitSmallRatio"].ToString() != "") && (System.Convert.ToDecimal(dtRsDocument[0]["UnitSmallRatio"]) != 0))) {
                                 param_UnitRatio = System.Convert.ToDecimal(dtRsDocument[0]["UnitSmallRatio"]);
                             }
                             qtyDocument = 0;
@@ -485,7 +496,7 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                             if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "25") 
                                         || (dtRsDocument[0]["DocumentTypeID"].ToString() == "47"))) {
                                 param_UnitRatio = 1;
-                                if ((dtRsDocumentRef[0]["UnitSmallRatio"].ToString() != "")) {
+                                if (((dtRsDocumentRef[0]["UnitSmallRatio"].ToString() != "") && (System.Convert.ToDecimal(dtRsDocumentRef[0]["UnitSmallRatio"]) != 0))) {
                                     param_UnitRatio = System.Convert.ToDecimal(dtRsDocumentRef[0]["UnitSmallRatio"]);
                                 }
                                 qtyDocumentRef = 0;

@@ -24,7 +24,7 @@ public class ComparePageTests {
 
     [Fact]
     public async Task TransferShowsItsReceiveAsReferenceAndQuantitiesInLargeUnits() {
-        string html = await Get(transfer + "&SelMaterialID=1");
+        string html = await Get(transfer + "&SelMaterialID=1_4");
         Assert.Equal(new[] { "Document Type : ", "Document Number :", "Document Ref. : ", "Document Date : " },
             new[] { Span(html, "lbHead1"), Span(html, "lbHead2"), Span(html, "lbHead3"), Span(html, "lbHead4") });
         Assert.Equal("Transfer Document", Span(html, "lbDetail1"));
@@ -33,6 +33,8 @@ public class ComparePageTests {
         // th-TH: Buddhist year; Mono's month name is empty.
         Assert.Matches("^10 .* 2569$", Span(html, "lbDetail4"));
         Assert.Equal(new[] { "1", "M001", "Sugar &amp; &lt;Salt&gt;", "Box", "10.00", "8.00", "2.00" }, Row(Span(html, "lbTable"), "M001"));
+        // No unit ratio for M004's small unit: the ratio counts as 1.
+        Assert.Equal(new[] { "2", "M004", "Salt", "Box", "5.00", "3.00", "2.00" }, Row(Span(html, "lbTable"), "M004"));
     }
 
     [Fact]
@@ -54,6 +56,7 @@ public class ComparePageTests {
 
     [Theory]
     [InlineData("compare_document_detail.aspx?DocumentID=300&ShopID=1&ProductLevelID=5&SelMaterialID=1", "No data.")]
+    [InlineData("compare_document_detail.aspx?DocumentID=500&ShopID=1&ProductLevelID=5&SelMaterialID=1", "No data.")]
     [InlineData(transfer, "No Product Data.")]
     public async Task TableShowsOneMessageRow(string url, string message) {
         Assert.Contains("<td colspan='7' align='center'>" + message + "</td>", Span(await Get(url), "lbTable"));
