@@ -275,7 +275,7 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
     protected void createCompareDocumentDetailTable(DataTable dtDocument, DataTable dtDocumentRef, string paramProduct) {
         string strTable = "";
         string msgNoResult = "No data.";
-        string str = "";
+        string productFilter = "";
         string boldFontRed = "color:#DF0101;";
         decimal differ, qtyDocument, qtyDocumentRef, param_UnitRatio;
         string printDiffer, printDocument, printDocumentRef;
@@ -329,9 +329,9 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                 // picks that material's lines on each side, and only the first match is used. Any
                 // further lines for the same product are not added together.
                 for (int product = 0; (product < rsProduct.Rows.Count); product = (product + 1)) {
-                    str = ("ProductID = " + rsProduct.Rows[product]["MaterialID"].ToString());
-                    dtRsDocument = rsDocumentDetail.Select(str);
-                    dtRsDocumentRef = rsDocumentRefDetail.Select(str);
+                    productFilter = ("ProductID = " + rsProduct.Rows[product]["MaterialID"].ToString());
+                    dtRsDocument = rsDocumentDetail.Select(productFilter);
+                    dtRsDocumentRef = rsDocumentRefDetail.Select(productFilter);
                     strTable = (strTable + "<tr style=\'min-width:980px;height: 23px;\'>");
                     strTable = (((strTable + "<td align=\'center\'>") 
                                 + (((product + 1) + "</td>") 
@@ -408,9 +408,9 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
     protected void createCompareDocumentDetailTable_Old(DataTable rsDocument, DataTable rsDocumentRef, string paramProduct) {
         string strTable = "";
         string msgNoResult = "No data.";
-        string str = "";
+        string productFilter = "";
         string boldFontRed = "color:#DF0101;";
-        string str2 = "";
+        string msgNoProduct = "";
         decimal differ = 0;
         decimal qtyDocument = 0;
         decimal qtyDocumentRef = 0;
@@ -450,9 +450,9 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
             else {
                 // Code Execution
                 for (int product = 0; (product < rsProduct.Rows.Count); product = (product + 1)) {
-                    str = ("ProductID = " + rsProduct.Rows[product]["MaterialID"].ToString());
-                    dtRsDocument = rsDocumentDetail.Select(str);
-                    dtRsDocumentRef = rsDocumentRefDetail.Select(str);
+                    productFilter = ("ProductID = " + rsProduct.Rows[product]["MaterialID"].ToString());
+                    dtRsDocument = rsDocumentDetail.Select(productFilter);
+                    dtRsDocumentRef = rsDocumentRefDetail.Select(productFilter);
                     strTable = (strTable + "<tr style=\'min-width:980px;height: 23px;\'>");
                     strTable = (((strTable + "<td align=\'center\'>") 
                                 + (((product + 1) + "</td>") 
@@ -527,34 +527,34 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                                     && (dtRsDocumentRef.GetUpperBound(0) >= 0))) {
                             if (((dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "3") 
                                         || (dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "46"))) {
-                                str2 = ("No receive product." + "");
+                                msgNoProduct = ("No receive product." + "");
                             }
                             else {
                                 if (((dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "25") 
                                             || (dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "47"))) {
-                                    str2 = ("No transfer product." + "");
+                                    msgNoProduct = ("No transfer product." + "");
                                 }
                             }
                             strTable = (((strTable + "<td colspan=\'3\' align=\'center\' style=\'") 
                                         + (boldFontRed + "\'>")) 
-                                        + (str2 + "</td>"));
+                                        + (msgNoProduct + "</td>"));
                         }
                         else {
                             if (((dtRsDocument.GetUpperBound(0) >= 0) 
                                         && (dtRsDocumentRef.GetUpperBound(0) < 0))) {
                                 if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "3") 
                                             || (dtRsDocument[0]["DocumentTypeID"].ToString() == "46"))) {
-                                    str2 = ("No receive product." + "");
+                                    msgNoProduct = ("No receive product." + "");
                                 }
                                 else {
                                     if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "25") 
                                                 || (dtRsDocument[0]["DocumentTypeID"].ToString() == "47"))) {
-                                        str2 = ("No transfer product." + "");
+                                        msgNoProduct = ("No transfer product." + "");
                                     }
                                 }
                                 strTable = (((strTable + "<td colspan=\'3\' align=\'center\' style=\'") 
                                             + (boldFontRed + "\'>")) 
-                                            + (str2 + "</td>"));
+                                            + (msgNoProduct + "</td>"));
                             }
                             else {
                                 // Neither side has a line for this material, so "-" fills the
