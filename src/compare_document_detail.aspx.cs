@@ -58,16 +58,16 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
             lbDetail4.Text = "-";
             expotExcel.Visible = false;
             if ((Request.QueryString.Get("DocumentID") != null)) {
-                param_DocumentId = Request.QueryString.Get("DocumentID").ToString();
+                param_DocumentId = Request.QueryString.Get("DocumentID");
             }
             if ((Request.QueryString.Get("ShopID") != null)) {
-                param_ShopId = Request.QueryString.Get("ShopID").ToString();
+                param_ShopId = Request.QueryString.Get("ShopID");
             }
             if ((Request.QueryString.Get("ProductLevelID") != null)) {
-                param_ProductLevelId = Request.QueryString.Get("ProductLevelID").ToString();
+                param_ProductLevelId = Request.QueryString.Get("ProductLevelID");
             }
             if ((Request.QueryString.Get("SelMaterialID") != null)) {
-                param_Material = Request.QueryString.Get("SelMaterialID").ToString();
+                param_Material = Request.QueryString.Get("SelMaterialID");
                 // SelMaterialID carries ids separated by underscores, which become commas for the
                 // IN list. For example, "12_15_20" becomes "12,15,20".
                 param_Product = param_Material.Replace("_", ",");
@@ -134,10 +134,8 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
     
     // expotExcel_Click
     protected void expotExcel_Click(object sender, System.EventArgs e) {
-        string selString = "";
         string ExcelFileName = "Compare_Document_Detail.xls";
-        selString = lbTable.Text;
-        util.exportToExcel(selString, ExcelFileName);
+        util.exportToExcel(lbTable.Text, ExcelFileName);
     }
     
     // getDocumentData
@@ -527,12 +525,12 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                                     && (dtRsDocumentRef.GetUpperBound(0) >= 0))) {
                             if (((dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "3") 
                                         || (dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "46"))) {
-                                msgNoProduct = ("No receive product." + "");
+                                msgNoProduct = "No receive product.";
                             }
                             else {
                                 if (((dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "25") 
                                             || (dtRsDocumentRef[0]["DocumentTypeID"].ToString() == "47"))) {
-                                    msgNoProduct = ("No transfer product." + "");
+                                    msgNoProduct = "No transfer product.";
                                 }
                             }
                             strTable = (((strTable + "<td colspan=\'3\' align=\'center\' style=\'") 
@@ -544,12 +542,12 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
                                         && (dtRsDocumentRef.GetUpperBound(0) < 0))) {
                                 if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "3") 
                                             || (dtRsDocument[0]["DocumentTypeID"].ToString() == "46"))) {
-                                    msgNoProduct = ("No receive product." + "");
+                                    msgNoProduct = "No receive product.";
                                 }
                                 else {
                                     if (((dtRsDocument[0]["DocumentTypeID"].ToString() == "25") 
                                                 || (dtRsDocument[0]["DocumentTypeID"].ToString() == "47"))) {
-                                        msgNoProduct = ("No transfer product." + "");
+                                        msgNoProduct = "No transfer product.";
                                     }
                                 }
                                 strTable = (((strTable + "<td colspan=\'3\' align=\'center\' style=\'") 
