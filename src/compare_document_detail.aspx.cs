@@ -297,14 +297,11 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
             rsDocumentDetail = getDocumentDetailData(dtDocumentRef, "");
             rsDocumentRefDetail = getDocumentDetailData(dtDocument, "");
         }
-        strTable = (strTable + "<table class=\'text\' cellspacing=\'0\' align=\'Left\' border=\'1\' style=\'border-co" +
-                "llapse:collapse;\'>");
+        strTable = (strTable + "<table class=\'text\' cellspacing=\'0\' align=\'Left\' border=\'1\' style=\'border-collapse:collapse;\'>");
         strTable = (strTable + "<tbody>");
-        strTable = ((((((((strTable + "<tr class=\'smallTdHeader\' style=\'min-width:980px;color:White;background-c" +
-                "olor:") 
+        strTable = ((((((((strTable + "<tr class=\'smallTdHeader\' style=\'min-width:980px;color:White;background-color:") 
                     + (columnHeaderColor + ";font-weight:bold;height: 40px;\'>")) 
-                    + ("<th align=\'center\' style=\'min-width:50px;\'>&nbsp;</th>" + "<th align=\'center\' style=\'min-width:150px;\'>Material Code</t" +
-                        "h>")) 
+                    + ("<th align=\'center\' style=\'min-width:50px;\'>&nbsp;</th>" + "<th align=\'center\' style=\'min-width:150px;\'>Material Code</th>")) 
                     + ("<th align=\'center\' style=\'min-width:200px;\'>Material Name</th>" + "<th align=\'center\' style=\'min-width:50px;\'>Unit</th>")) 
                     + ("<th align=\'center\' style=\'min-width:100px;\'>Transfer</th>" + "<th align=\'center\' style=\'min-width:100px;\'>Receive</th>")) 
                     + ("<th align=\'center\' style=\'min-width:100px;\'>Difference</th>" + "</tr>"))));
@@ -420,15 +417,12 @@ public class Inventory_compare_document_detail : System.Web.UI.Page,
         DataTable rsDocumentRefDetail = getDocumentDetailData(rsDocumentRef, paramProduct);
         DataTable rsProperty = property.getProperty(objDB, objConn);
         // Table
-        strTable = (strTable + "<table class=\'text\' cellspacing=\'0\' align=\'Left\' border=\'1\' style=\'border-co" +
-                "llapse:collapse;\'>");
+        strTable = (strTable + "<table class=\'text\' cellspacing=\'0\' align=\'Left\' border=\'1\' style=\'border-collapse:collapse;\'>");
         strTable = (strTable + "<tbody>");
         // Header
-        strTable = ((((((((strTable + "<tr class=\'smallTdHeader\' style=\'min-width:980px;color:White;background-c" +
-                "olor:") 
+        strTable = ((((((((strTable + "<tr class=\'smallTdHeader\' style=\'min-width:980px;color:White;background-color:") 
                     + (columnHeaderColor + ";font-weight:bold;height: 40px;\'>")) 
-                    + ("<th align=\'center\' style=\'min-width:50px;\'>&nbsp;</th>" + "<th align=\'center\' style=\'min-width:150px;\'>Material Code</t" +
-                        "h>")) 
+                    + ("<th align=\'center\' style=\'min-width:50px;\'>&nbsp;</th>" + "<th align=\'center\' style=\'min-width:150px;\'>Material Code</th>")) 
                     + ("<th align=\'center\' style=\'min-width:200px;\'>Material Name</th>" + "<th align=\'center\' style=\'min-width:50px;\'>Unit</th>")) 
                     + ("<th align=\'center\' style=\'min-width:100px;\'>Transfer</th>" + "<th align=\'center\' style=\'min-width:100px;\'>Receive</th>")) 
                     + ("<th align=\'center\' style=\'min-width:100px;\'>Difference</th>" + "</tr>"))));
